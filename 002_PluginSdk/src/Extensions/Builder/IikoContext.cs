@@ -1,0 +1,9 @@
+namespace Plugin.Sdk.Extensions.Builder 
+{
+    /// <summary>
+    /// Holds no members.
+    /// </summary>
+    public static class IikoContext
+    {
+    }
+}
