@@ -1,0 +1,27 @@
+using System.IO;
+using System.Text;
+using System.Xml.Serialization;
+
+namespace Plugin.Sdk.Extensions
+{
+    public static class XmlExtensions
+    {
+        /// <summary>
+        /// Serialises the object to XML whose declaration names UTF-8, the encoding the state file
+        /// is written in.
+        /// </summary>
+        public static string ToXml(this object value)
+        {
+            using (var writer = new Utf8StringWriter())
+            {
+                new XmlSerializer(value.GetType()).Serialize(writer, value);
+                return writer.ToString();
+            }
+        }
+
+        private sealed class Utf8StringWriter : StringWriter
+        {
+            public override Encoding Encoding => Encoding.UTF8;
+        }
+    }
+}

@@ -1,0 +1,69 @@
+// Stand-in for the Sentry.Serilog package, which no registry serves here: a Serilog sink that hands
+// its work on to the Sentry package. It starts the Sentry SDK when a DSN is set, sends events from
+// MinimumEventLevel up, and keeps lower levels from MinimumBreadcrumbLevel up as breadcrumbs.
+using System;
+using Sentry;
+using Sentry.Serilog;
+using Serilog.Configuration;
+using Serilog.Core;
+using Serilog.Events;
+
+namespace Sentry.Serilog
+{
+    public class SentrySerilogOptions : SentryOptions
+    {
+        public LogEventLevel MinimumBreadcrumbLevel { get; set; }
+        public LogEventLevel MinimumEventLevel { get; set; }
+    }
+
+    public sealed class SentrySink : ILogEventSink, IDisposable
+    {
+        private readonly SentrySerilogOptions _options;
+        private readonly IDisposable _sdk;
+
+        public SentrySink(SentrySerilogOptions options)
+        {
+            _options = options;
+            _sdk = string.IsNullOrEmpty(options.Dsn) ? null : SentrySdk.Init(options);
+        }
+
+        public void Emit(LogEvent logEvent)
+        {
+            if (_sdk == null || logEvent.Level < _options.MinimumBreadcrumbLevel)
+            {
+                return;
+            }
+
+            // Sentry's levels run in Serilog's order from Debug (Verbose folds into it), and its
+            // breadcrumb levels one below them.
+            var level = (SentryLevel)Math.Max(0, (int)logEvent.Level - 1);
+
+            if (logEvent.Level >= _options.MinimumEventLevel)
+            {
+                SentrySdk.CaptureEvent(new SentryEvent(logEvent.Exception) { Message = logEvent.RenderMessage(), Level = level });
+            }
+            else
+            {
+                SentrySdk.AddBreadcrumb(logEvent.RenderMessage(), level: (BreadcrumbLevel)((int)level - 1));
+            }
+        }
+
+        /// <summary>
+        /// Sends what is still queued before the logger goes.
+        /// </summary>
+        public void Dispose() => _sdk?.Dispose();
+    }
+}
+
+namespace Serilog
+{
+    public static class SentrySinkExtensions
+    {
+        public static LoggerConfiguration Sentry(this LoggerSinkConfiguration configuration, Action<SentrySerilogOptions> configure)
+        {
+            var options = new SentrySerilogOptions();
+            configure(options);
+            return configuration.Sink(new SentrySink(options));
+        }
+    }
+}
