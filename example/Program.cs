@@ -4,7 +4,6 @@ using System.Linq;
 using System.Reactive.Subjects;
 using Autofac;
 using Plugin.Sdk;
-using Plugin.Sdk.Extensions;
 using Plugin.Sdk.Interfaces;
 using Resto.Front.Api;
 using Resto.Front.Api.Data.Common;
@@ -12,11 +11,8 @@ using Resto.Front.Api.Data.Screens;
 
 namespace Example
 {
-    /// <summary>
-    /// Plays the host: sets PluginContext, starts the example plugin (--wpf through the WPF entry
-    /// point), turns each input line that names a screen class into a screen change, and stops the
-    /// plugin at the end of input. The other argument is the configs directory.
-    /// </summary>
+    // Plays the host: starts the example plugin (--wpf through EntryPointWpfV7), turns each input line
+    // that names a screen class into a screen change, and stops the plugin at end of input.
     public class Program : ILog, IOperationService, INotificationService, IIntegrationService, ITerminal
     {
         private readonly Subject<IScreen> _screens = new Subject<IScreen>();
@@ -56,22 +52,16 @@ namespace Example
         public void Warn(string message) => Console.WriteLine($"WARN  {message}");
         public void Error(string message) => Console.WriteLine($"ERROR {message}");
         public void Error(string message, Exception exception) => Error($"{message} ({exception.GetType().Name})");
-
-        public void AddNotificationMessage(string message, string source, TimeSpan timeout) => Show("note", message, source, timeout);
-        public void AddErrorMessage(string message, string source, TimeSpan timeout) => Show("error", message, source, timeout);
-        public void AddWarningMessage(string message, string source, TimeSpan timeout) => Show("warning", message, source, timeout);
-
-        private static void Show(string kind, string message, string source, TimeSpan timeout) =>
-            Console.WriteLine($"[{kind} from {source}, {timeout.TotalSeconds} s] {message}");
+        public void AddNotificationMessage(string message, string source, TimeSpan timeout) => Info($"{source}: {message} ({timeout.TotalSeconds} s)");
+        public void AddErrorMessage(string message, string source, TimeSpan timeout) => Error($"{source}: {message} ({timeout.TotalSeconds} s)");
+        public void AddWarningMessage(string message, string source, TimeSpan timeout) => Warn($"{source}: {message} ({timeout.TotalSeconds} s)");
     }
 
-    /// <summary>
-    /// The plugin author's one class.
-    /// </summary>
     public class ExamplePlugin : Plugin.Sdk.Interfaces.IFrontPlugin
     {
-        public void Configure(ContainerBuilder builder) =>
-            builder.RegisterBuildCallback(_ => PluginContext.Operations.AddNotificationMessage("Example plugin is ready"));
+        public void Configure(ContainerBuilder builder)
+        {
+        }
     }
 
     public class ExampleConstants : IGeneralConstantsService
@@ -81,11 +71,7 @@ namespace Example
         public string ReleaseVersion => "example@1.0.0";
     }
 
-    public class OrderScreen : IScreen
-    {
-    }
+    public class OrderScreen : IScreen { }
 
-    public class PaymentScreen : IScreen
-    {
-    }
+    public class PaymentScreen : IScreen { }
 }

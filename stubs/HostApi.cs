@@ -1,6 +1,5 @@
-// Stand-in for the front-office host's plugin API, which no registry serves: only the members that
-// the SDK calls. The host (example/, a test) sets PluginContext before it creates an entry point.
-// A namespace that a using names and no called member needs holds one empty marker.
+// Stand-in for the front-office host's plugin API, which no registry serves: only the members that the
+// SDK calls. A namespace that a using names and no called member needs holds one empty marker.
 using System;
 using Resto.Front.Api.Data.Common;
 using Resto.Front.Api.Data.Screens;
@@ -51,10 +50,8 @@ namespace Resto.Front.Api.UI
 {
     public interface IViewManager
     {
-        /// <returns>null when cancelled.</returns>
+        // Both return null when cancelled.
         ICredentials ShowCheckPermissionPopup(string permissionCode, bool allowCancel);
-
-        /// <returns>null when cancelled.</returns>
         string ShowKeyboard(string name, string initialText, bool isMultiline, int maxLength, bool capitalize, bool isPassword);
     }
 }
@@ -70,7 +67,6 @@ namespace Resto.Front.Api.Data.Common
 
 namespace Resto.Front.Api.Data.Screens
 {
-    /// <summary>A cashier's screen: its class names it.</summary>
     public interface IScreen
     {
     }

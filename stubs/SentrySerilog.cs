@@ -1,6 +1,5 @@
-// Stand-in for the Sentry.Serilog package, which no registry serves here: a Serilog sink that hands
-// its work on to the Sentry package. It starts the Sentry SDK when a DSN is set, sends events from
-// MinimumEventLevel up, and keeps lower levels from MinimumBreadcrumbLevel up as breadcrumbs.
+// Stand-in for the Sentry.Serilog package, which no registry serves: a Serilog sink that starts the
+// Sentry SDK when a DSN is set and hands it events and, for lower levels, breadcrumbs.
 using System;
 using Sentry;
 using Sentry.Serilog;
@@ -34,8 +33,7 @@ namespace Sentry.Serilog
                 return;
             }
 
-            // Sentry's levels run in Serilog's order from Debug (Verbose folds into it), and its
-            // breadcrumb levels one below them.
+            // Sentry's levels follow Serilog's from Debug; breadcrumb levels lie one below them.
             var level = (SentryLevel)Math.Max(0, (int)logEvent.Level - 1);
 
             if (logEvent.Level >= _options.MinimumEventLevel)
@@ -48,9 +46,7 @@ namespace Sentry.Serilog
             }
         }
 
-        /// <summary>
-        /// Sends what is still queued before the logger goes.
-        /// </summary>
+        // Sends what is still queued before the logger goes.
         public void Dispose() => _sdk?.Dispose();
     }
 }

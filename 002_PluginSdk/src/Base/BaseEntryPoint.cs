@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using Autofac;
 using Plugin.Sdk.Attributes;
 using Plugin.Sdk.Extensions.Builder;
@@ -12,9 +11,8 @@ using Serilog;
 namespace Plugin.Sdk.Base
 {
     /// <summary>
-    /// Builds the plugin's container: the host log, the plugin's constants, the host terminal, the
-    /// shared logger, every [Precreation] class of the SDK and of the plugin, and what the plugin
-    /// registers itself. Disposing it disposes the container and all that it created.
+    /// Builds the plugin's container, with every [Precreation] class of the SDK and of the plugin
+    /// and what the plugin registers itself; disposing it disposes them.
     /// </summary>
     public abstract class BaseEntryPoint<TFrontPlugin, TGeneralConstantsService> : IDisposable
         where TFrontPlugin : Interfaces.IFrontPlugin, new()
@@ -37,7 +35,7 @@ namespace Plugin.Sdk.Base
                 builder.AddLogger(LoggerConfiguration,
                     _ => new Dictionary<string, string> { ["plugin"] = pluginName });
                 builder.RegisterAssemblyTypes(typeof(PrecreationAttribute).Assembly, typeof(TFrontPlugin).Assembly)
-                    .Where(type => type.GetCustomAttribute<PrecreationAttribute>() != null)
+                    .Where(type => type.IsDefined(typeof(PrecreationAttribute), false))
                     .AsSelf()
                     .SingleInstance()
                     .AutoActivate();

@@ -7,8 +7,7 @@ namespace Plugin.Sdk.Extensions
     public static class XmlExtensions
     {
         /// <summary>
-        /// Serialises the object to XML whose declaration names UTF-8, the encoding the state file
-        /// is written in.
+        /// XML serialisation whose declaration names UTF-8, as the state file is written.
         /// </summary>
         public static string ToXml(this object value)
         {

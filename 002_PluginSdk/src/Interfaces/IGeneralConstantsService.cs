@@ -1,13 +1,10 @@
 namespace Plugin.Sdk.Interfaces
 {
     /// <summary>
-    /// The plugin's constants for error reports.
+    /// The plugin's constants for error reports; an empty SentryDsn sends none.
     /// </summary>
     public interface IGeneralConstantsService
     {
-        /// <summary>
-        /// Where error reports go; empty sends none.
-        /// </summary>
         string SentryDsn { get; }
 
         string ReleaseType { get; }
