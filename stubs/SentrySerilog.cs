@@ -55,11 +55,11 @@ namespace Serilog
 {
     public static class SentrySinkExtensions
     {
-        public static LoggerConfiguration Sentry(this LoggerSinkConfiguration configuration, Action<SentrySerilogOptions> configure)
+        public static LoggerConfiguration Sentry(this LoggerSinkConfiguration loggerConfiguration, Action<SentrySerilogOptions> configure)
         {
             var options = new SentrySerilogOptions();
             configure(options);
-            return configuration.Sink(new SentrySink(options));
+            return loggerConfiguration.Sink(new SentrySink(options));
         }
     }
 }
