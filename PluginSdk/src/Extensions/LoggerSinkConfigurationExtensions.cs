@@ -17,8 +17,7 @@ namespace Plugin.Sdk.Extensions
             ILog log,
             IFormatProvider formatProvider = null)
         {
-            var sink = new IikoSink(formatProvider, log);
-            return loggerConfiguration.Sink(sink);
+            return loggerConfiguration.Sink(new IikoSink(formatProvider, log));
         }
     }
 }
